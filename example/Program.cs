@@ -18,8 +18,7 @@ static class Program
         button.DisabledImage = Load(args, 3);
         if (args.Length > 4)
         {
-            // Under Mono FromHtml may give a named colour, which never equals a pixel of the image.
-            button.TransparencyColor = Color.FromArgb(ColorTranslator.FromHtml(args[4]).ToArgb());
+            button.TransparencyColor = ColorTranslator.FromHtml(args[4]);
         }
         button.Click += (sender, e) => Console.WriteLine("Click");
 

@@ -70,9 +70,9 @@ namespace ImageButtonCtrl
                 {
                     currentPixel = currentImage.GetPixel(column, row);
                     // A pixel counts as transparent if it equals TransparencyColor or has zero
-                    // alpha. Color equality also compares how the color was created, so a named
-                    // color may not match an identical pixel read back from the bitmap.
-                    if (currentPixel != this.transparencyColor && currentPixel.A != 0)
+                    // alpha. Colors are compared by their ARGB value, so a named color matches
+                    // an identical pixel read back from the bitmap.
+                    if (currentPixel.ToArgb() != this.transparencyColor.ToArgb() && currentPixel.A != 0)
                     {
                         // Records only the first opaque pixel of each row, nudged one pixel
                         // inward. Rows with no opaque pixel add no point, so interior gaps and
@@ -91,7 +91,7 @@ namespace ImageButtonCtrl
                 for (column = currentImage.Width - 1; column >= 0; column--)
                 {
                     currentPixel = currentImage.GetPixel(column, row);
-                    if (currentPixel != this.transparencyColor && currentPixel.A != 0)
+                    if (currentPixel.ToArgb() != this.transparencyColor.ToArgb() && currentPixel.A != 0)
                     {
                         points.Add(new Point(column - 1, row));
                         break;
@@ -112,6 +112,7 @@ namespace ImageButtonCtrl
             // resulting region can hide the whole control.
             Region r = new Region(this.ClientRectangle);
             r.Intersect(p);
+            p.Dispose();
             this.Region = r;
             this.Invalidate();
             this.Update();

@@ -93,6 +93,10 @@ namespace ImageButtonCtrl.Tests
             Assert.True(button.Region.IsVisible(10, 10));
             Assert.False(button.Region.IsVisible(10, 1));
             Assert.False(button.Region.IsVisible(1, 10));
+
+            // A named colour matches the same pixels as the colour with its ARGB value.
+            button.TransparencyColor = Color.Magenta;
+            Assert.False(button.Region.IsVisible(10, 1));
         }
 
         [Fact]

@@ -53,10 +53,10 @@ namespace ImageButtonCtrl
         {
             // The outline is always taken from the normal image, so the other state images should
             // share its shape and size.
-            Bitmap currentImage = this.imageMap[ButtonState.Normal];
+            Bitmap normalImage = this.imageMap[ButtonState.Normal];
 
             // If we don't have a image, then bail out.
-            if (currentImage == null)
+            if (normalImage == null)
             {
                 return;
             }
@@ -64,11 +64,11 @@ namespace ImageButtonCtrl
             Color currentPixel;
             ArrayList points = new ArrayList();
             int row, column;
-            for (row = 0; row < currentImage.Height; row++)
+            for (row = 0; row < normalImage.Height; row++)
             {
-                for (column = 0; column < currentImage.Width; column++)
+                for (column = 0; column < normalImage.Width; column++)
                 {
-                    currentPixel = currentImage.GetPixel(column, row);
+                    currentPixel = normalImage.GetPixel(column, row);
                     // A pixel counts as transparent if it equals TransparencyColor or has zero
                     // alpha. Colors are compared by their ARGB value, so a named color matches
                     // an identical pixel read back from the bitmap.
@@ -86,11 +86,11 @@ namespace ImageButtonCtrl
             // Second pass walks rows bottom-up and scans each from the right, so the right-edge
             // points follow the left-edge points in reverse order and the whole list traces one
             // closed outline around the opaque area.
-            for (row = currentImage.Height - 1; row >= 0; row--)
+            for (row = normalImage.Height - 1; row >= 0; row--)
             {
-                for (column = currentImage.Width - 1; column >= 0; column--)
+                for (column = normalImage.Width - 1; column >= 0; column--)
                 {
-                    currentPixel = currentImage.GetPixel(column, row);
+                    currentPixel = normalImage.GetPixel(column, row);
                     if (currentPixel.ToArgb() != this.transparencyColor.ToArgb() && currentPixel.A != 0)
                     {
                         points.Add(new Point(column - 1, row));
